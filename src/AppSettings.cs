@@ -4,6 +4,8 @@
  */
 using UnityEngine;
 
+public enum EScreenConfig { Single = 0, DoubleappHorizontal = 1 }
+
 public delegate void ScreenConfigDelegate(EScreenConfig new_screen_config);
 
 /* Global settings for the application */

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
 
+public delegate void ControlPanelVisibilityDelegate();
+
 public class LevelCmparer : IComparer
 {
 

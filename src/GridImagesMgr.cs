@@ -9,6 +9,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
+public enum EUIState { Grid, Transition, Flippers }
+public enum EGridState { Hidden, TransitionToVisible, Visible, TransitionToHidden }
+
 public class GridImagesMgr : MonoBehaviour {
 
 	public Image TLImage;

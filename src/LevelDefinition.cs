@@ -4,6 +4,10 @@
  */
 using UnityEngine;
 
+public enum Solution { SameSolution, DifferentSolution }
+public enum Compliment { Empty, SameCategory, DifferentCategory }
+public enum Fields { Full, Columns }
+
 [CreateAssetMenu(fileName = "Level", menuName = "Level", order = 1)]
 public class LevelDefinition : ScriptableObject
 {

@@ -1,3 +1,5 @@
+public enum ESelection { None, Right, Wrong }
+
 /// <summary>
 /// Grid of selection states whose ToString joins all entries into one string.
 /// </summary>

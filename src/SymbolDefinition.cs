@@ -3,6 +3,9 @@
  */
 using UnityEngine;
 
+public enum Category { Animal, Fruit, Vehicle, Tool, EMPTY }
+public enum Tag { }
+
 [CreateAssetMenu(fileName = "Data", menuName = "Symbol", order = 1)]
 public class SymbolDefinition : ScriptableObject {
   public Sprite image;
