@@ -5,6 +5,7 @@
  * prints the screen.
  */
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -24,10 +25,20 @@ public class Game
   public DebugVisualizer Visualizer;
   public Image[] Images = new Image[9], Frames = new Image[9];
   public SpriteRenderer[] Lights = new SpriteRenderer[9];
+  // The pinball scene, while it is loaded.
+  public Flipper[] Flippers;
+  public Bumper Bumper;
+  public Chwytak Gripper;
+  public MarbleTrap Trap;
+  public ClockworkAudio Clockwork;
+  public MovingMech Mech;
+  static readonly string[] ColorNames = { "red", "blue", "yellow", "white" };
+  readonly Dictionary<string, GameObject> touchable = new Dictionary<string, GameObject>();
 
   public Game()
   {
     SceneManager.Builders["Main"] = BuildMain;
+    SceneManager.Builders["Pinball"] = BuildPinball;
     SceneManager.LoadScene("Main");
     Run(0.1f);
   }
@@ -110,6 +121,87 @@ public class Game
       Set(Visualizer, "Bt" + i, Lights[i] = Add<SpriteRenderer>("Bt" + i));
   }
 
+  static Transform Place(string name, float x, float y)
+  {
+    var transform = new GameObject(name).transform;
+    transform.position = new Vector3(x, y, 0);
+    return transform;
+  }
+
+  Flipper MakeFlipper(string name, params InputAction[] buttons)
+  {
+    var flipper = Add<Flipper>(name);
+    flipper.HingeJoint = flipper.gameObject.AddComponent<HingeJoint>();
+    flipper.buttons = buttons.ToList();
+    flipper.AudioUp = flipper.gameObject.AddComponent<AudioSource>();
+    flipper.AudioDown = flipper.gameObject.AddComponent<AudioSource>();
+    return flipper;
+  }
+
+  void BuildPinball()
+  {
+    var manager = Add<BallManager>("BallManager");
+    var prefab = new GameObject("Ball");
+    var ball = prefab.AddComponent<Ball>();
+    ball.Rigidbody = prefab.AddComponent<Rigidbody>();
+    ball.Renderer = prefab.AddComponent<Renderer>();
+    ball.AudioHit = prefab.AddComponent<AudioSource>();
+    prefab.AddComponent<Collider>();
+    ball.Colors = new List<Color> { Color.red, new Color(0, 0, 1), new Color(1, 1, 0), new Color(1, 1, 1) };
+    Engine.Objects.Remove(prefab);
+    manager.BallPrefab = prefab;
+    foreach (var x in new[] { -1f, 1f })
+    {
+      manager.startTransforms.Add(Place("BallStart", x, 8));
+      GameObject.Instantiate(prefab, new Vector3(x, 8, 0), Quaternion.identity);
+    }
+
+    Flippers = new[] { MakeFlipper("LeftFlipper", InputAction._0, InputAction._3, InputAction._6),
+      MakeFlipper("RightFlipper", InputAction._2, InputAction._5, InputAction._8) };
+    Flippers[1].pressedPosition = -45;
+
+    Bumper = Add<Bumper>("Bumper");
+    Bumper.Cylinder = Place("Cylinder", 0, 4);
+    Bumper.BumperCylinder = Place("BumperCylinder", 0, 4);
+    Bumper.targetBumperPos = Place("BumperHidden", 0, 3);
+    Bumper.SpawnPoint = Place("SpawnPoint", 0, 6);
+    Bumper.BallPrefab = prefab;
+    Bumper.AudioSourceHit = Bumper.gameObject.AddComponent<AudioSource>();
+    Bumper.AudioSourceSpawn = Bumper.gameObject.AddComponent<AudioSource>();
+
+    var swapper = Add<BallSwaper>("Swapper");
+    swapper.Direction = Place("SwapperExit", 3, 1);
+    swapper.Direction.rotation = Quaternion.Euler(-90, 0, 0);
+    var killer = Add<KillerTrigger>("Killer");
+    Trap = Add<MarbleTrap>("Trap");
+    Trap.boost = new GameObject("Boost");
+
+    Gripper = Add<Chwytak>("Chwytak");
+    Gripper.indicator = Place("Indicator", 4, 0);
+    Gripper.waterLevel = Place("WaterLevel", 4, 0);
+    Gripper.waterLevel.localScale = new Vector3(1, 0, 1);
+    (Gripper.closedRotation, Gripper.openPosition, Gripper.openScale, Gripper.closedScale) = (-60, 1, 1, 1.2f);
+
+    Clockwork = Add<ClockworkAudio>("Clockwork");
+    Clockwork.Rigidbody = Clockwork.gameObject.AddComponent<Rigidbody>();
+    Clockwork.Rigidbody.angularVelocity = new Vector3(0, 0, 4);
+    Clockwork.AudioSource = Clockwork.gameObject.AddComponent<AudioSource>();
+    Mech = Add<MovingMech>("MovingMech");
+    Mech.TargetTransform = Place("MechTarget", 0, 2);
+
+    touchable["bumper"] = Bumper.gameObject;
+    touchable["swapper"] = swapper.gameObject;
+    touchable["killer"] = killer.gameObject;
+    touchable["trap"] = Trap.gameObject;
+  }
+
+  // Stands in for physics: the first ball's contact with the object named.
+  void Touch(string message, string name)
+  {
+    var collider = BallManager.Instance.Balls[0].GetComponent<Collider>();
+    touchable[name].SendMessage(message, message == "OnCollisionEnter" ? new Collision { collider = collider } : (object)collider);
+  }
+
   public void Run(float seconds)
   {
     for (int i = 0; i < Math.Round(seconds / FrameTime) && !Engine.Quit; i++)
@@ -158,6 +250,8 @@ public class Game
           Input.Buttons.Clear();
           Input.Buttons.UnionWith(words.Skip(1));
           break;
+        case "touch": Touch(arg == "bumper" ? "OnCollisionEnter" : "OnTriggerEnter", arg); break;
+        case "leave": Touch("OnTriggerExit", arg); break;
         case "wait": Run(float.Parse(arg)); return;
         default: Console.WriteLine("unknown: " + line); return;
       }
@@ -171,6 +265,8 @@ public class Game
 
   static string Shown(Behaviour behaviour) => behaviour.enabled ? "shown" : "hidden";
 
+  static string Up(Flipper flipper) => flipper.prevPressed ? "up" : "down";
+
   public string Screen()
   {
     var marks = new[] { (Grid.CorrectColor, '+'), (Grid.WrongColor, 'x'), (Grid.UnknownSelectionColor, '?') };
@@ -183,6 +279,9 @@ public class Game
       + $"options {Shown(Overlay.OptionsOverlayCanvas)}, start {(Panel.StartButton.interactable ? "enabled" : "disabled")}\n"
       + $"every {Panel.EveryPuzzleLabel.text}, time {Panel.PuzzleTimeLabel.text}, "
       + $"display camera {Camera.targetDisplay} grid {Grid.GetComponent<Canvas>().targetDisplay}\n"
+      + (Bumper == null ? "" : $"pinball: flippers left {Up(Flippers[0])} right {Up(Flippers[1])}, {Ball.Count} balls "
+        + string.Join(" ", BallManager.Instance.Balls.Select(b => ColorNames[b.CurrentColor])) + $", bumper {Bumper.Angle}, "
+        + $"gripper {(Gripper.open ? "open" : "closed")}, boost {(Trap.boost.activeSelf ? "on" : "off")}\n")
       + "held:" + string.Concat(Enumerable.Range(0, 9).Where(i => Lights[i].color.Equals(Color.red)).Select(i => " " + i));
   }
 

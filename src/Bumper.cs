@@ -39,7 +39,7 @@ public class Bumper : MonoBehaviour
 
             if(animTime > 0)
             {
-                float p = Mathf.Sin(1 - animTime / animTimeTotal);
+                float p = Mathf.Sin((1 - animTime / animTimeTotal) * Mathf.PI * 0.5f);
 
                 if (showing)
                 {

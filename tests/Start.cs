@@ -25,6 +25,23 @@ static class Start
     return new Game();
   }
 
+  // A game with the pinball scene streamed in, as GameManager streams it.
+  public static Game Pinball()
+  {
+    var game = New();
+    game.Manager.GetComponent<StreamScene>().LoadScene();
+    game.Run(0.1f);
+    return game;
+  }
+
+  // Holds the solution's buttons, lets go, and waits out the pause.
+  public static void Solve(Game game)
+  {
+    game.Do(Press(Cells(game, true)));
+    game.Do("press");
+    game.Do("wait 4");
+  }
+
   static readonly string[] Keys = { "Z", "X", "C", "A", "S", "D", "Q", "W", "E" };
 
   // The actions (cell indexes, bottom row first) of the current puzzle's solution, or of its other cells.
