@@ -13,8 +13,6 @@ static class Start
   {
     if (!keepPrefs)
       File.Delete(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt"));
-    Engine.Objects.Clear();
-    Engine.Coroutines.Clear();
     Engine.Quit = false;
     Input.Keys.Clear();
     Input.Buttons.Clear();

@@ -146,7 +146,7 @@ namespace UnityEngine
   public static class Engine
   {
     public static readonly List<GameObject> Objects = new List<GameObject>();
-    public static readonly List<(MonoBehaviour owner, IEnumerator routine)> Coroutines = new List<(MonoBehaviour, IEnumerator)>();
+    internal static readonly List<(MonoBehaviour owner, IEnumerator routine)> Coroutines = new List<(MonoBehaviour, IEnumerator)>();
     public static bool Quit;
 
     public static void Frame(float step)
