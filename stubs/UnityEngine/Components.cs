@@ -1,7 +1,8 @@
 /*
- * Stand-in for the Unity engine's built-in components. Rendering, physics and sound are not
- * rebuilt: each keeps its values plainly. The Animator sends the events that the start registers
- * for a trigger's clip, on scaled time, in the frames after the trigger is set.
+ * Stand-in for the Unity engine, which is not on these machines; it leaves out rendering, physics
+ * and sound. The built-in components, each keeping its values plainly. The Animator sends the
+ * events that the start registers for a trigger's clip, on scaled time, in the frames after the
+ * trigger is set.
  */
 using System.Collections.Generic;
 using System.Linq;

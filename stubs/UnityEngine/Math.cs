@@ -1,6 +1,6 @@
 /*
- * Stand-in for the Unity engine's math types, which compute for real: Vector3, Quaternion, Color,
- * Mathf and Random.
+ * Stand-in for the Unity engine, which is not on these machines; it leaves out rendering, physics
+ * and sound. The math types, which compute for real: Vector3, Quaternion, Color, Mathf, Random.
  */
 using System;
 

@@ -1,7 +1,8 @@
 /*
- * Stand-in for the Unity engine's services: Time, Debug, PlayerPrefs (kept in a small file next
- * to the program), Input (answering from the keys, buttons and axes that the start holds),
- * Resources (asset files under Resources/ next to the program), Display and Application.
+ * Stand-in for the Unity engine, which is not on these machines; it leaves out rendering, physics
+ * and sound. The engine's services: Time, Debug, PlayerPrefs (kept in a small file next to the
+ * program), Input (answering from the keys, buttons and axes that the start holds), Resources
+ * (asset files under Resources/ next to the program), Display and Application.
  */
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 /*
- * Stand-in for the Unity engine's UI (UnityEngine.UI) and scene management: nothing is drawn,
- * each element keeps its values. SceneManager builds the scenes that the start registers.
+ * Stand-in for the Unity engine, which is not on these machines; it leaves out rendering, physics
+ * and sound. The UI (UnityEngine.UI), whose elements keep their values, and scene management.
+ * SceneManager builds the scenes that the start registers.
  */
 using System;
 using System.Collections.Generic;
