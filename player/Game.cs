@@ -263,7 +263,7 @@ public class Game
     Run(0.1f);
   }
 
-  static string Shown(Behaviour behaviour) => behaviour.enabled ? "shown" : "hidden";
+  static string Shown(bool shown) => shown ? "shown" : "hidden";
 
   static string Up(Flipper flipper) => flipper.prevPressed ? "up" : "down";
 
@@ -275,8 +275,8 @@ public class Game
       screen += $" {(Images[i].sprite?.name ?? "-") + marks.FirstOrDefault(m => m.Item1.Equals(Frames[i].color), (default, '.')).Item2,-8}"
         + (i % 3 == 2 ? "\n" : "");
     return screen
-      + $"panel {Shown(Panel.ControlPanelCanvas)}, credits {(Panel.CredPanel.activeSelf ? "shown" : "hidden")}, "
-      + $"options {Shown(Overlay.OptionsOverlayCanvas)}, start {(Panel.StartButton.interactable ? "enabled" : "disabled")}\n"
+      + $"panel {Shown(Panel.ControlPanelCanvas.enabled)}, credits {Shown(Panel.CredPanel.activeSelf)}, "
+      + $"options {Shown(Overlay.OptionsOverlayCanvas.enabled)}, start {(Panel.StartButton.interactable ? "enabled" : "disabled")}\n"
       + $"every {Panel.EveryPuzzleLabel.text}, time {Panel.PuzzleTimeLabel.text}, "
       + $"display camera {Camera.targetDisplay} grid {Grid.GetComponent<Canvas>().targetDisplay}\n"
       + (Bumper == null ? "" : $"pinball: flippers left {Up(Flippers[0])} right {Up(Flippers[1])}, {Ball.Count} balls "
