@@ -82,7 +82,7 @@ public class Ball : MonoBehaviour
         do
         {
             index = Random.Range(0, Colors.Count);
-        } while (index == CurrentColor);
+        } while (index == CurrentColor && Colors.Count > 1);
 
         CurrentColor = index;
         Renderer.material.SetColor("_Color", Colors[index]);

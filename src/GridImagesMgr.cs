@@ -161,9 +161,9 @@ public class GridImagesMgr : MonoBehaviour {
 	public void OnSelectionStateChanged(SSelectionInfo selection_info)
 	{
     Debug.Log("Selection state changed: " + selection_info);
-		for(int y = 0; y < selection_info.grid.GetLongLength(1); ++y)
+		for(int y = 0; y < selection_info.grid.GetLongLength(0); ++y)
 		{
-			for(int x = 0; x < selection_info.grid.GetLongLength(0); ++x)
+			for(int x = 0; x < selection_info.grid.GetLongLength(1); ++x)
 			{
 				// The selection grid is read as [y, x], and frames use the same y*3+x slots as the
 				// images.

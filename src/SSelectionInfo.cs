@@ -10,8 +10,8 @@ public class SSelectionInfo {
   {
     string ret = string.Empty;
     
-    for(int i = 0; i < grid.GetLongLength(1); i++)
-      for(int j = 0; j < grid.GetLongLength(0); j++)
+    for(int i = 0; i < grid.GetLongLength(0); i++)
+      for(int j = 0; j < grid.GetLongLength(1); j++)
         ret += grid[i,j];
 
     return ret;

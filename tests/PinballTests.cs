@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -101,6 +103,8 @@ public class PinballTests
       balls[0].SetRandomColor();
       Assert.NotEqual(last, balls[0].CurrentColor);
     }
+    balls[0].Colors = new List<Color> { Color.red };
+    Assert.True(Task.Run(() => { balls[0].SetRandomColor(); balls[0].SetRandomColor(); }).Wait(1000));
     Ball.paused = true;
     game.Run(0.1f);
     Assert.All(balls, b => Assert.True(b.Rigidbody.isKinematic));
