@@ -7,7 +7,7 @@ using System;
 
 public delegate void ControlPanelVisibilityDelegate();
 
-public class LevelCmparer : IComparer
+public class LevelComparer : IComparer
 {
 
     // Orders level definitions by their level number.
@@ -159,8 +159,8 @@ public class ControlPanelScript : MonoBehaviour {
         List<Dropdown.OptionData> dropdownOptions = new List<Dropdown.OptionData>();
 
         // Sort level definitions by level number
-        IComparer levelCmparer = new LevelCmparer();
-        Array.Sort(LevelDefinitions, levelCmparer);
+        IComparer levelComparer = new LevelComparer();
+        Array.Sort(LevelDefinitions, levelComparer);
         // Report and set levelName as dropdown options
         foreach (LevelDefinition def in LevelDefinitions)
         {
