@@ -91,8 +91,8 @@ public class GridImagesMgr : MonoBehaviour {
 	}
 
 	void Start () {
-		var puzzno = new PuzzleInfo();
-		puzzno.images = new Sprite[,] {
+		var puzzleInfo = new PuzzleInfo();
+		puzzleInfo.images = new Sprite[,] {
 			{ TestSprite, TestSprite, TestSprite },
 			{ TestSprite, TestSprite, TestSprite },
 			{ TestSprite, TestSprite, TestSprite }

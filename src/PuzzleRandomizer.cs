@@ -64,10 +64,10 @@ public class PuzzleRandomizer : MonoBehaviour
             return IsSolution(new Coords(x, y));
         }
 
-        public bool IsSolution(Coords cords)
+        public bool IsSolution(Coords coords)
         {
-            foreach (var vCords in solutions)
-                if (vCords.Equals(cords))
+            foreach (var solutionCoords in solutions)
+                if (solutionCoords.Equals(coords))
                     return true;
 
             return false;
