@@ -20,7 +20,7 @@ public class Chwytak : MonoBehaviour
 
     void Update()
     {
-        float waterLevelTarget = (float)Ball.Count/ (float)Ball.MAX * (openScale - baseScale) + baseScale;
+        float waterLevelTarget = (float)Ball.Count / Ball.MAX * (openScale - baseScale) + baseScale;
         if (waterLevelTarget > openScale)
         {
             open = false;

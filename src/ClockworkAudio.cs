@@ -20,8 +20,7 @@ public class ClockworkAudio : MonoBehaviour
     void Update()
     {
         angularVelocity = Rigidbody.angularVelocity.magnitude;
-        var ma = angularVelocity;
-        ma = Mathf.Min(ma, maxSpeed) / maxSpeed;
+        var ma = Mathf.Min(angularVelocity, maxSpeed) / maxSpeed;
 
         if (ma > 0)
         {

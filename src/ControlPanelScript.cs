@@ -120,8 +120,7 @@ public class ControlPanelScript : MonoBehaviour {
 
     public void OnScreenConfigChanged() /* Handler for the screen configuration dropdown element */
     {
-        int dropdownI = ScreenConfigSelector.value;
-        AppSettings.Instance.ScreenConfig = (EScreenConfig)dropdownI;
+        AppSettings.Instance.ScreenConfig = (EScreenConfig)ScreenConfigSelector.value;
     }
 
     public void OnLevelSelectorChanged(int changed) /* Handler for the level-dropdown element (== changed) */

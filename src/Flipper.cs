@@ -19,8 +19,7 @@ public class Flipper : MonoBehaviour
 
   private void Update()
   {
-    JointSpring spring;
-    spring = new JointSpring();
+    JointSpring spring = new JointSpring();
     spring.spring = hitStrength;
     spring.damper = flipperDamper;
 

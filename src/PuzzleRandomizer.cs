@@ -104,7 +104,7 @@ public class PuzzleRandomizer : MonoBehaviour
     float selectionTimeLeft = 2f;
     float levelTimeLeft = 10f;
 
-    public PuzzleRandomizer.SPuzzle CreateNewPuzzle()
+    public SPuzzle CreateNewPuzzle()
     {
         RunConfiguration currConfig = ControlPanelScript.Instance.GetCurrentRunConfiguration();
         LevelDefinition currentLevel = currConfig.LevelDef;
@@ -115,11 +115,9 @@ public class PuzzleRandomizer : MonoBehaviour
         // the left column (x 0) and one in the right column (x 2), each on a random row.
         if (currentLevel.fieldNum == Fields.Columns)
         {
-            Coords cell = new Coords(0, Random.Range(0, 3));
-            solution.solutions.Add(cell);
+            solution.solutions.Add(new Coords(0, Random.Range(0, 3)));
 
-            cell = new Coords(2, Random.Range(0, 3));
-            solution.solutions.Add(cell);
+            solution.solutions.Add(new Coords(2, Random.Range(0, 3)));
         }
         else
         {
@@ -140,12 +138,12 @@ public class PuzzleRandomizer : MonoBehaviour
         List<Category> availableCategories = new List<Category>();
         List<Category> leftToGenerate = new List<Category>();
         Debug.Log("Categories:");
-        foreach (var cat in categories)
+        foreach (Category cat in categories)
         {
             if (cat.Equals(Category.EMPTY))
                 continue;
-            availableCategories.Add((Category)cat);
-            leftToGenerate.Add((Category)cat);
+            availableCategories.Add(cat);
+            leftToGenerate.Add(cat);
             Debug.Log(cat);
         }
         Debug.Log("Categories end");
@@ -153,14 +151,11 @@ public class PuzzleRandomizer : MonoBehaviour
         Category chosenCategory = (Category)Random.Range(0, availableCategories.Count);
         Debug.Log("Chosen category " + chosenCategory);
 
-        SymbolDefinition chosenSymbol;
-         int index = 0;
-
         // index is the chosen symbol's slot in its category, and indexPool holds every other slot,
         // so later picks never reuse a symbol. With five symbols and index 2, the pool is 0, 1, 3,
         // 4.
-        index = Random.Range(0, symbolMap[chosenCategory].Count);
-        chosenSymbol = symbolMap[chosenCategory][index];
+        int index = Random.Range(0, symbolMap[chosenCategory].Count);
+        SymbolDefinition chosenSymbol = symbolMap[chosenCategory][index];
         leftToGenerate.Remove(chosenCategory);
         Debug.Log("Chosen symbol " + chosenSymbol.objectName + " " + chosenSymbol.image);
         List<int> indexPool = new List<int>();
@@ -248,8 +243,7 @@ public class PuzzleRandomizer : MonoBehaviour
                                     int ind = indexPool[chosen];
                                     indexPool.Remove(ind);
                                     Debug.Log("after " + indexPool.Count);
-                                    SymbolDefinition chosenSame = symbolMap[chosenCategory][ind];
-                                    cell.symbol = chosenSame;
+                                    cell.symbol = symbolMap[chosenCategory][ind];
                                 }
                                 else
                                 {
